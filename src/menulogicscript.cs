@@ -1,0 +1,225 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class menulogicscript : MonoBehaviour
+{
+	public GameObject gamelogicobject;
+
+	public Transform hudtext;
+
+	public Transform planes;
+
+	public GUIText explaintext;
+
+	public Transform maincamera;
+
+	public Texture2D volumeontexture;
+
+	public Texture2D volumeofftexture;
+
+	public bool musicon = true;
+
+	public AudioSource audiomanager;
+
+	public bool incontrolsmenu;
+
+	public GameObject controlstext;
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void Update()
+	{
+		// Looked up every frame, so gamelogicobject must carry a gamelogicscript or this throws.
+		gamelogicscript component = (gamelogicscript)gamelogicobject.GetComponent(typeof(gamelogicscript));
+		Vector3 position;
+		if (!component.inmenu)
+		{
+			// Transform.position returns a copy of the struct, so each axis is edited on a local
+			// and written back.
+			position = hudtext.position;
+			position.x = 0.76f;
+			hudtext.position = position;
+			position = hudtext.position;
+			position.y = 0.31f;
+			hudtext.position = position;
+			position = hudtext.position;
+			position.z = 0.5f;
+			hudtext.position = position;
+
+			position = planes.position;
+			position.x = 5.46f;
+			planes.position = position;
+			position = planes.position;
+			position.y = 18.49f;
+			planes.position = position;
+			position = planes.position;
+			position.z = 5.57f;
+			planes.position = position;
+		}
+		else
+		{
+			// -1 on every axis parks the score text off view during the menu.
+			position = hudtext.position;
+			position.x = -1f;
+			hudtext.position = position;
+			position = hudtext.position;
+			position.y = -1f;
+			hudtext.position = position;
+			position = hudtext.position;
+			position.z = -1f;
+			hudtext.position = position;
+
+			// Only z differs from the play layout: 500 pushes the playfield out of view while the
+			// menu shows.
+			position = planes.position;
+			position.x = 5.46f;
+			planes.position = position;
+			position = planes.position;
+			position.y = 18.49f;
+			planes.position = position;
+			position = planes.position;
+			position.z = 500f;
+			planes.position = position;
+
+			// The camera is pinned only while in the menu; during play this script leaves it where
+			// it is.
+			position = maincamera.position;
+			position.x = -82.1883f;
+			maincamera.position = position;
+			position = maincamera.position;
+			position.y = 64.4127f;
+			maincamera.position = position;
+			position = maincamera.position;
+			position.z = -39.2697f;
+			maincamera.position = position;
+
+			position = maincamera.eulerAngles;
+			position.x = 17.98f;
+			maincamera.eulerAngles = position;
+			position = maincamera.eulerAngles;
+			position.y = 85.40958f;
+			maincamera.eulerAngles = position;
+			position = maincamera.eulerAngles;
+			position.z = 0f;
+			maincamera.eulerAngles = position;
+		}
+	}
+
+	public virtual void OnGUI()
+	{
+		Transform transform = (Transform)controlstext.GetComponent(typeof(Transform));
+		gamelogicscript component = (gamelogicscript)gamelogicobject.GetComponent(typeof(gamelogicscript));
+		bool flag = component.inmenu;
+		float num = Screen.width;
+		// A width below 100 falls back to 768, which keeps the buttons at their 150 base width.
+		if (num < 100)
+		{
+			num = 768;
+		}
+		Rect val;
+		Rect val2;
+		Vector3 mousePosition;
+		string text;
+		if (flag && !incontrolsmenu)
+		{
+			// Width scales as 150 * num / 768, so 1536 gives 300 and 768 gives 150. Height stays
+			// 100. The x position centres the button on 3/8 of the screen.
+			val = new Rect((float)(Screen.width * 3 / 8 - 150 / (768 / num) / 2), (float)(Screen.height / 2 - 150 / (768 / num) / 2), (float)(150 / (768 / num)), (float)100);
+			val2 = new Rect((float)(Screen.width * 5 / 8 - 150 / (768 / num) / 2), (float)(Screen.height / 2 - 150 / (768 / num) / 2), (float)(150 / (768 / num)), (float)100);
+			mousePosition = Input.mousePosition;
+			if (GUI.Button(val, "Easy Mode"))
+			{
+				component.inmenu = false;
+				component.resetgame();
+				component.paused = false;
+				component.currentmode = "easy";
+			}
+			if (GUI.Button(val2, "Hard Mode"))
+			{
+				component.inmenu = false;
+				component.resetgame();
+				component.paused = false;
+				component.currentmode = "hard";
+			}
+			if (GUI.Button(new Rect((float)(Screen.width * 3 / 8 - 150 / (768 / num) / 2), (float)(Screen.height * 9 / 10 - 150 / (768 / num) / 2), (float)(150 / (768 / num)), (float)100), "Controls"))
+			{
+				incontrolsmenu = true;
+			}
+			if (GUI.Button(new Rect((float)(Screen.width * 5 / 8 - 150 / (768 / num) / 2), (float)(Screen.height * 9 / 10 - 150 / (768 / num) / 2), (float)(150 / (768 / num)), (float)100), "Quit"))
+			{
+				Application.Quit();
+			}
+			// The pointer is moved 50 down before the hover test against the button rects. Moving
+			// the buttons changes which area shows each hint.
+			mousePosition.y -= 50f;
+			text = "none";
+			if (val.Contains(mousePosition))
+			{
+				text = "easy";
+			}
+			if (val2.Contains(mousePosition))
+			{
+				text = "hard";
+			}
+			if (text == "easy")
+			{
+				explaintext.text = "Clear lines like 2D Tetris!";
+			}
+			else if (text == "hard")
+			{
+				explaintext.text = "Clear whole squares for extra difficulty";
+			}
+			else
+			{
+				explaintext.text = string.Empty;
+			}
+			// A mode button pressed this frame has already cleared inmenu, so the hint is blanked
+			// at once.
+			if (!component.inmenu)
+			{
+				explaintext.text = string.Empty;
+			}
+			// x of -6 keeps the controls text out of view on the main menu.
+			Vector3 position = transform.position;
+			position.x = -6f;
+			transform.position = position;
+			position = transform.position;
+			position.y = 0.7f;
+			transform.position = position;
+		}
+		object obj = null;
+		obj = ((!musicon) ? volumeofftexture : volumeontexture);
+		// GUI.Button is reached by reflection with the chosen texture as its content, drawn in the
+		// bottom-left 30x30 corner in every state.
+		if (RuntimeServices.ToBool(UnityRuntimeServices.Invoke(typeof(GUI), "Button", new object[2]
+		{
+			new Rect((float)0, (float)(Screen.height - 30), (float)30, (float)30),
+			obj
+		}, typeof(MonoBehaviour))))
+		{
+			musicon = !musicon;
+			// Mute always mirrors musicon after each toggle.
+			audiomanager.mute = !musicon;
+		}
+		if (incontrolsmenu)
+		{
+			explaintext.text = string.Empty;
+			// x of 0.5 brings the controls text into view while that screen is open.
+			Vector3 position = transform.position;
+			position.x = 0.5f;
+			transform.position = position;
+			position = transform.position;
+			position.y = 0.7f;
+			transform.position = position;
+			if (GUI.Button(new Rect((float)(Screen.width * 6 / 7 - 75), (float)(Screen.height * 1 / 3), (float)150, (float)100), "Return to menu"))
+			{
+				incontrolsmenu = false;
+			}
+		}
+	}
+}
