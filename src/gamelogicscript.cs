@@ -515,7 +515,6 @@ public class gamelogicscript : MonoBehaviour
             if (child.position.x > 10.5F)
             {
                 currentcontrollingblocktransform.position += new Vector3(-1, 0, 0);
-                break;
             }
             
             if (child.position.z <= 0)
@@ -523,7 +522,6 @@ public class gamelogicscript : MonoBehaviour
             if (child.position.z > 10.5F)
             {
                 currentcontrollingblocktransform.position += new Vector3(0, 0, -1);
-                break;
             }
             
             // A child with a row above 20.5 is below the floor. The piece is raised one cell and
@@ -549,8 +547,7 @@ public class gamelogicscript : MonoBehaviour
         foreach (Transform child in currentblockschildren)
             child.position = new Vector3(Mathf.Round(child.position.x), Mathf.Round(child.position.y), Mathf.Round(child.position.z));
         currentcontrollingblocktransform.position = new Vector3(Mathf.Round(currentcontrollingblocktransform.position.x), Mathf.Round(currentcontrollingblocktransform.position.y), Mathf.Round(currentcontrollingblocktransform.position.z));
-        if (direction != null)
-            updatepreview();
+        updatepreview();
         foreach (Transform child in currentblockschildren)
             child.position = new Vector3(Mathf.Round(child.position.x), Mathf.Round(child.position.y), Mathf.Round(child.position.z));
         currentcontrollingblocktransform.position = new Vector3(Mathf.Round(currentcontrollingblocktransform.position.x), Mathf.Round(currentcontrollingblocktransform.position.y), Mathf.Round(currentcontrollingblocktransform.position.z));
