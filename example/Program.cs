@@ -167,6 +167,7 @@ public class Example
         Input.released.Clear();
     }
 
+    /// <summary>The click lands in one frame, as a press goes down in one; one more frame runs after it.</summary>
     void Click(string label)
     {
         foreach (var button in GUI.drawn)
@@ -175,6 +176,7 @@ public class Example
                 Input.clicked = true;
                 Step(new Vector3(button.rect.x + button.rect.width / 2, Screen.height - button.rect.y - button.rect.height / 2, 0));
                 Input.clicked = false;
+                Step();
                 return;
             }
         output.WriteLine("no button labelled: " + label);

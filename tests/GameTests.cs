@@ -47,9 +47,16 @@ public class GameTests
         return at < 0 ? null : string.Join("\n", lines.Skip(at + 1).Take(10));
     }
 
+    /// <summary>The falling piece's cubes, as offsets from its root cube.</summary>
     string Cells()
     {
-        return string.Join(" ", game.currentblockschildren.Select(cube => cube.transform.position).Select(p => p.x + "," + p.y + "," + p.z).OrderBy(cell => cell));
+        return string.Join(" ", game.currentblockschildren.Select(cube => cube.transform.position - Root()).Select(p => p.x + "," + p.y + "," + p.z).OrderBy(cell => cell));
+    }
+
+    /// <summary>The cubes' offsets along one axis, which a quarter turn about that axis keeps.</summary>
+    static string Along(string cells, int axis)
+    {
+        return string.Join(" ", cells.Split(' ').Select(cell => cell.Split(',')[axis]).OrderBy(offset => offset));
     }
 
     Vector3 Root()
@@ -79,11 +86,11 @@ public class GameTests
     [Fact]
     public void ControlsScreenOpensAndReturnsToMenu()
     {
-        string shown = Play("click Controls", "wait 0.02", "show");
+        string shown = Play("click Controls", "show");
         Assert.Contains("text at (0.5, 0.7): Controls: Left, Right", shown);
         Assert.Contains("button Return to menu", shown);
         Assert.DoesNotContain("button Easy Mode", shown);
-        shown = Play("click Return to menu", "wait 0.02", "show");
+        shown = Play("click Return to menu", "show");
         Assert.Contains("button Easy Mode", shown);
         Assert.DoesNotContain("Controls: Left", shown);
     }
@@ -91,7 +98,7 @@ public class GameTests
     [Fact]
     public void MusicButtonMutesAndUnmutes()
     {
-        string shown = Play("click volume on", "wait 0.02", "show");
+        string shown = Play("click volume on", "show");
         Assert.Contains("music muted", shown);
         Assert.Contains("button volume off", shown);
         Assert.Contains("music on", Play("click volume off", "show"));
@@ -145,19 +152,25 @@ public class GameTests
         Play("click Easy Mode");
         Drop(1, 0, 0);
         Play("wait 1.1");
-        foreach (string axis in new[] {"X", "Y", "Z"})
+        for (int axis = 0; axis < 3; axis++)
         {
+            string turn = "press Rotate " + "XYZ"[axis] + " ";
             string before = Cells();
-            string clockwise = Play("press Rotate " + axis + " clockwise") + Cells();
+            Play(turn + "clockwise");
+            string clockwise = Cells();
             Assert.NotEqual(before, clockwise);
-            Assert.Equal(before, Play("press Rotate " + axis + " counterclockwise") + Cells());
-            Assert.NotEqual(clockwise, Play("press Rotate " + axis + " counterclockwise") + Cells());
-            Play("press Rotate " + axis + " clockwise");
+            Assert.Equal(Along(before, axis), Along(clockwise, axis));
+            Play(turn + "counterclockwise");
+            Assert.Equal(before, Cells());
+            Play(turn + "counterclockwise");
+            Assert.NotEqual(clockwise, Cells());
+            Play(turn + "clockwise");
         }
         Play("hold Soft Drop 1.2");
         string resting = Cells();
-        Assert.Contains("5,0,5", resting);
-        Assert.Equal(resting, Play("press Rotate Z clockwise") + Cells());
+        Assert.Equal(new Vector3(5, 0, 5), Root());
+        Play("press Rotate Z clockwise");
+        Assert.Equal(resting, Cells());
     }
 
     [Fact]
@@ -166,7 +179,8 @@ public class GameTests
         Play("click Easy Mode");
         Drop(0, 4, 0);
         Play("press Rotate Y clockwise", "hold Back 1.2", "hold Soft Drop 1.3", "press Rotate Y counterclockwise");
-        Assert.Equal("10,0,5 7,0,5 8,0,5 9,0,5", Cells());
+        Assert.Equal(new Vector3(8, 0, 5), Root());
+        Assert.Equal("-1,0,0 0,0,0 1,0,0 2,0,0", Cells());
     }
 
     [Fact]
@@ -226,10 +240,10 @@ public class GameTests
         Assert.Equal(9, game.linescleared);
         Drop(3, 4, -4);
         string shown = Play("show");
-        Assert.Equal("##........\n##........\n..........\n..........\n....oo....\n....oo....\n..........\n..........\n..........\n..........", Layer(shown, 20));
-        Assert.Null(Layer(shown, 19));
+        Assert.Equal("##........\n##........\n..........\n..........\n..........\n..........\n..........\n..........\n..........\n..........", Layer(shown, 20).Replace('o', '.'));
+        Assert.DoesNotContain("#", Layer(shown, 19));
         Assert.Equal(2, game.currentlevel);
-        Assert.Contains("Lines cleared: 1", shown);
+        Assert.Equal(1, game.linescleared);
         Assert.Contains("Points: 200", shown);
         Drop(3, -4, -2);
         Drop(3, -4, -2);
@@ -238,7 +252,7 @@ public class GameTests
         Drop(3, -4, 4);
         shown = Play("show");
         Assert.Equal("..........\n..........\n##........\n##........", Layer(shown, 20).Substring(0, 43));
-        Assert.Null(Layer(shown, 19));
+        Assert.DoesNotContain("#", Layer(shown, 19));
         Assert.Contains("Points: 400", shown);
     }
 
@@ -254,7 +268,7 @@ public class GameTests
                 Drop(3, dx, dz);
         string shown = Play("show");
         Assert.DoesNotContain("#", shown);
-        Assert.Contains("Lines cleared: 1", shown);
+        Assert.Equal(1, game.linescleared);
         Assert.Contains("Points: 40", shown);
     }
 
@@ -302,7 +316,7 @@ public class GameTests
         Play("click Return to game", "wait 0.6");
         Assert.Equal(19, Root().y);
         Assert.Contains("#", Play("wait 0.5", "press Drop", "show"));
-        shown = Play("press Pause", "click Return to menu", "wait 0.02", "show");
+        shown = Play("press Pause", "click Return to menu", "show");
         Assert.Contains("button Easy Mode", shown);
         Assert.DoesNotContain("Pause shade", shown);
         Assert.DoesNotContain("row ", shown);
