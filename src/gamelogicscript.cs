@@ -556,6 +556,7 @@ public class gamelogicscript : MonoBehaviour
         if (Input.GetButtonDown("Drop"))
             if (20 - currentcontrollingblocktransform.position.y - 1 >= 1)
             {
+                rotatationsonground = 0;
                 droppiece();
                 placeblock();
                 droppingblock = true;
@@ -749,7 +750,7 @@ public class gamelogicscript : MonoBehaviour
     /// Easy mode clears lines rather than layers. For each child, the row is checked for a full
     /// line of 10 along z at the child's x and a full line of 10 along x at the child's z. The
     /// function returns as soon as it finds a child above row 1, so one piece poking into the top
-    /// rows ends the scan.
+    /// rows ends the scan, with the lines found so far.
     /// </summary>
     public virtual int resortblocks()
     {
@@ -770,7 +771,7 @@ public class gamelogicscript : MonoBehaviour
             }
             
             if (row < 1)
-                return 0;
+                return linesfound;
             int filledalongz = 0;
             for (int k = 1; k < 11; k++)
                 if (!object.Equals(getmapcell(x, row, k), 0))
@@ -943,7 +944,7 @@ public class gamelogicscript : MonoBehaviour
             }
             
             if (row < 1)
-                return 0;
+                return linesfound;
             bool layerfull = true;
             for (int k = 1; k < 11; k++)
             {
