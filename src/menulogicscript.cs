@@ -35,9 +35,9 @@ public class menulogicscript : MonoBehaviour
 	public virtual void Update()
 	{
 		// Looked up every frame, so gamelogicobject must carry a gamelogicscript or this throws.
-		gamelogicscript component = (gamelogicscript)gamelogicobject.GetComponent(typeof(gamelogicscript));
+		gamelogicscript gamelogic = (gamelogicscript)gamelogicobject.GetComponent(typeof(gamelogicscript));
 		Vector3 position;
-		if (!component.inmenu)
+		if (!gamelogic.inmenu)
 		{
 			// Transform.position returns a copy of the struct, so each axis is edited on a local
 			// and written back.
@@ -112,65 +112,60 @@ public class menulogicscript : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		Transform transform = (Transform)controlstext.GetComponent(typeof(Transform));
-		gamelogicscript component = (gamelogicscript)gamelogicobject.GetComponent(typeof(gamelogicscript));
-		bool flag = component.inmenu;
-		float num = Screen.width;
+		Transform controlstransform = (Transform)controlstext.GetComponent(typeof(Transform));
+		gamelogicscript gamelogic = (gamelogicscript)gamelogicobject.GetComponent(typeof(gamelogicscript));
+		float screenwidth = Screen.width;
 		// A width below 100 falls back to 768, which keeps the buttons at their 150 base width.
-		if (num < 100)
+		if (screenwidth < 100)
 		{
-			num = 768;
+			screenwidth = 768;
 		}
-		Rect val;
-		Rect val2;
-		Vector3 mousePosition;
-		string text;
-		if (flag && !incontrolsmenu)
+		if (gamelogic.inmenu && !incontrolsmenu)
 		{
-			// Width scales as 150 * num / 768, so 1536 gives 300 and 768 gives 150. Height stays
-			// 100. The x position centres the button on 3/8 of the screen.
-			val = new Rect((float)(Screen.width * 3 / 8 - 150 / (768 / num) / 2), (float)(Screen.height / 2 - 150 / (768 / num) / 2), (float)(150 / (768 / num)), (float)100);
-			val2 = new Rect((float)(Screen.width * 5 / 8 - 150 / (768 / num) / 2), (float)(Screen.height / 2 - 150 / (768 / num) / 2), (float)(150 / (768 / num)), (float)100);
-			mousePosition = Input.mousePosition;
-			if (GUI.Button(val, "Easy Mode"))
+			// Width scales as 150 * screenwidth / 768, so 1536 gives 300 and 768 gives 150. Height
+			// stays 100. The x position centres the button on 3/8 of the screen.
+			Rect easybutton = new Rect((float)(Screen.width * 3 / 8 - 150 / (768 / screenwidth) / 2), (float)(Screen.height / 2 - 150 / (768 / screenwidth) / 2), (float)(150 / (768 / screenwidth)), (float)100);
+			Rect hardbutton = new Rect((float)(Screen.width * 5 / 8 - 150 / (768 / screenwidth) / 2), (float)(Screen.height / 2 - 150 / (768 / screenwidth) / 2), (float)(150 / (768 / screenwidth)), (float)100);
+			Vector3 mousePosition = Input.mousePosition;
+			if (GUI.Button(easybutton, "Easy Mode"))
 			{
-				component.inmenu = false;
-				component.resetgame();
-				component.paused = false;
-				component.currentmode = "easy";
+				gamelogic.inmenu = false;
+				gamelogic.resetgame();
+				gamelogic.paused = false;
+				gamelogic.currentmode = "easy";
 			}
-			if (GUI.Button(val2, "Hard Mode"))
+			if (GUI.Button(hardbutton, "Hard Mode"))
 			{
-				component.inmenu = false;
-				component.resetgame();
-				component.paused = false;
-				component.currentmode = "hard";
+				gamelogic.inmenu = false;
+				gamelogic.resetgame();
+				gamelogic.paused = false;
+				gamelogic.currentmode = "hard";
 			}
-			if (GUI.Button(new Rect((float)(Screen.width * 3 / 8 - 150 / (768 / num) / 2), (float)(Screen.height * 9 / 10 - 150 / (768 / num) / 2), (float)(150 / (768 / num)), (float)100), "Controls"))
+			if (GUI.Button(new Rect((float)(Screen.width * 3 / 8 - 150 / (768 / screenwidth) / 2), (float)(Screen.height * 9 / 10 - 150 / (768 / screenwidth) / 2), (float)(150 / (768 / screenwidth)), (float)100), "Controls"))
 			{
 				incontrolsmenu = true;
 			}
-			if (GUI.Button(new Rect((float)(Screen.width * 5 / 8 - 150 / (768 / num) / 2), (float)(Screen.height * 9 / 10 - 150 / (768 / num) / 2), (float)(150 / (768 / num)), (float)100), "Quit"))
+			if (GUI.Button(new Rect((float)(Screen.width * 5 / 8 - 150 / (768 / screenwidth) / 2), (float)(Screen.height * 9 / 10 - 150 / (768 / screenwidth) / 2), (float)(150 / (768 / screenwidth)), (float)100), "Quit"))
 			{
 				Application.Quit();
 			}
 			// The pointer is moved 50 down before the hover test against the button rects. Moving
 			// the buttons changes which area shows each hint.
 			mousePosition.y -= 50f;
-			text = "none";
-			if (val.Contains(mousePosition))
+			string hovermode = "none";
+			if (easybutton.Contains(mousePosition))
 			{
-				text = "easy";
+				hovermode = "easy";
 			}
-			if (val2.Contains(mousePosition))
+			if (hardbutton.Contains(mousePosition))
 			{
-				text = "hard";
+				hovermode = "hard";
 			}
-			if (text == "easy")
+			if (hovermode == "easy")
 			{
 				explaintext.text = "Clear lines like 2D Tetris!";
 			}
-			else if (text == "hard")
+			else if (hovermode == "hard")
 			{
 				explaintext.text = "Clear whole squares for extra difficulty";
 			}
@@ -180,26 +175,25 @@ public class menulogicscript : MonoBehaviour
 			}
 			// A mode button pressed this frame has already cleared inmenu, so the hint is blanked
 			// at once.
-			if (!component.inmenu)
+			if (!gamelogic.inmenu)
 			{
 				explaintext.text = string.Empty;
 			}
 			// x of -6 keeps the controls text out of view on the main menu.
-			Vector3 position = transform.position;
+			Vector3 position = controlstransform.position;
 			position.x = -6f;
-			transform.position = position;
-			position = transform.position;
+			controlstransform.position = position;
+			position = controlstransform.position;
 			position.y = 0.7f;
-			transform.position = position;
+			controlstransform.position = position;
 		}
-		object obj = null;
-		obj = ((!musicon) ? volumeofftexture : volumeontexture);
+		object volumetexture = (!musicon) ? volumeofftexture : volumeontexture;
 		// GUI.Button is reached by reflection with the chosen texture as its content, drawn in the
 		// bottom-left 30x30 corner in every state.
 		if (RuntimeServices.ToBool(UnityRuntimeServices.Invoke(typeof(GUI), "Button", new object[2]
 		{
 			new Rect((float)0, (float)(Screen.height - 30), (float)30, (float)30),
-			obj
+			volumetexture
 		}, typeof(MonoBehaviour))))
 		{
 			musicon = !musicon;
@@ -210,12 +204,12 @@ public class menulogicscript : MonoBehaviour
 		{
 			explaintext.text = string.Empty;
 			// x of 0.5 brings the controls text into view while that screen is open.
-			Vector3 position = transform.position;
+			Vector3 position = controlstransform.position;
 			position.x = 0.5f;
-			transform.position = position;
-			position = transform.position;
+			controlstransform.position = position;
+			position = controlstransform.position;
 			position.y = 0.7f;
-			transform.position = position;
+			controlstransform.position = position;
 			if (GUI.Button(new Rect((float)(Screen.width * 6 / 7 - 75), (float)(Screen.height * 1 / 3), (float)150, (float)100), "Return to menu"))
 			{
 				incontrolsmenu = false;
