@@ -124,8 +124,8 @@ public class menulogicscript : MonoBehaviour
 		{
 			// Width scales as 150 * screenwidth / 768, so 1536 gives 300 and 768 gives 150. Height
 			// stays 100. The x position centres the button on 3/8 of the screen.
-			Rect easybutton = new Rect((float)(Screen.width * 3 / 8 - 150 / (768 / screenwidth) / 2), (float)(Screen.height / 2 - 150 / (768 / screenwidth) / 2), (float)(150 / (768 / screenwidth)), (float)100);
-			Rect hardbutton = new Rect((float)(Screen.width * 5 / 8 - 150 / (768 / screenwidth) / 2), (float)(Screen.height / 2 - 150 / (768 / screenwidth) / 2), (float)(150 / (768 / screenwidth)), (float)100);
+			Rect easybutton = new Rect(Screen.width * 3 / 8 - 150 / (768 / screenwidth) / 2, Screen.height / 2 - 150 / (768 / screenwidth) / 2, 150 / (768 / screenwidth), 100);
+			Rect hardbutton = new Rect(Screen.width * 5 / 8 - 150 / (768 / screenwidth) / 2, Screen.height / 2 - 150 / (768 / screenwidth) / 2, 150 / (768 / screenwidth), 100);
 			Vector3 mousePosition = Input.mousePosition;
 			if (GUI.Button(easybutton, "Easy Mode"))
 			{
@@ -141,11 +141,11 @@ public class menulogicscript : MonoBehaviour
 				gamelogic.paused = false;
 				gamelogic.currentmode = "hard";
 			}
-			if (GUI.Button(new Rect((float)(Screen.width * 3 / 8 - 150 / (768 / screenwidth) / 2), (float)(Screen.height * 9 / 10 - 150 / (768 / screenwidth) / 2), (float)(150 / (768 / screenwidth)), (float)100), "Controls"))
+			if (GUI.Button(new Rect(Screen.width * 3 / 8 - 150 / (768 / screenwidth) / 2, Screen.height * 9 / 10 - 150 / (768 / screenwidth) / 2, 150 / (768 / screenwidth), 100), "Controls"))
 			{
 				incontrolsmenu = true;
 			}
-			if (GUI.Button(new Rect((float)(Screen.width * 5 / 8 - 150 / (768 / screenwidth) / 2), (float)(Screen.height * 9 / 10 - 150 / (768 / screenwidth) / 2), (float)(150 / (768 / screenwidth)), (float)100), "Quit"))
+			if (GUI.Button(new Rect(Screen.width * 5 / 8 - 150 / (768 / screenwidth) / 2, Screen.height * 9 / 10 - 150 / (768 / screenwidth) / 2, 150 / (768 / screenwidth), 100), "Quit"))
 			{
 				Application.Quit();
 			}
@@ -192,7 +192,7 @@ public class menulogicscript : MonoBehaviour
 		// bottom-left 30x30 corner in every state.
 		if (RuntimeServices.ToBool(UnityRuntimeServices.Invoke(typeof(GUI), "Button", new object[2]
 		{
-			new Rect((float)0, (float)(Screen.height - 30), (float)30, (float)30),
+			new Rect(0, Screen.height - 30, 30, 30),
 			volumetexture
 		}, typeof(MonoBehaviour))))
 		{
@@ -210,7 +210,7 @@ public class menulogicscript : MonoBehaviour
 			position = controlstransform.position;
 			position.y = 0.7f;
 			controlstransform.position = position;
-			if (GUI.Button(new Rect((float)(Screen.width * 6 / 7 - 75), (float)(Screen.height * 1 / 3), (float)150, (float)100), "Return to menu"))
+			if (GUI.Button(new Rect(Screen.width * 6 / 7 - 75, Screen.height * 1 / 3, 150, 100), "Return to menu"))
 			{
 				incontrolsmenu = false;
 			}
