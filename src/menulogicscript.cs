@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class menulogicscript : MonoBehaviour
@@ -187,14 +185,10 @@ public class menulogicscript : MonoBehaviour
 			position.y = 0.7f;
 			controlstransform.position = position;
 		}
-		object volumetexture = (!musicon) ? volumeofftexture : volumeontexture;
-		// GUI.Button is reached by reflection with the chosen texture as its content, drawn in the
-		// bottom-left 30x30 corner in every state.
-		if (RuntimeServices.ToBool(UnityRuntimeServices.Invoke(typeof(GUI), "Button", new object[2]
-		{
-			new Rect(0, Screen.height - 30, 30, 30),
-			volumetexture
-		}, typeof(MonoBehaviour))))
+		Texture2D volumetexture = (!musicon) ? volumeofftexture : volumeontexture;
+		// The music button shows the chosen texture, drawn in the bottom-left 30x30 corner in every
+		// state.
+		if (GUI.Button(new Rect(0, Screen.height - 30, 30, 30), volumetexture))
 		{
 			musicon = !musicon;
 			// Mute always mirrors musicon after each toggle.

@@ -1,6 +1,4 @@
 // Stand-in for the UnityScript runtime, written from the scripts' calls.
-using System;
-
 namespace UnityScript.Lang
 {
     public class Array
@@ -17,16 +15,6 @@ namespace UnityScript.Lang
                     System.Array.Resize(ref items, index + 1);
                 items[index] = value;
             }
-        }
-    }
-
-    public static class UnityRuntimeServices
-    {
-        /// <summary>Calls the public static method whose parameters fit the arguments' runtime types.</summary>
-        public static object Invoke(Type target, string name, object[] args, Type scriptBaseType)
-        {
-            Type[] types = System.Array.ConvertAll(args, argument => argument.GetType());
-            return target.GetMethod(name, types).Invoke(null, args);
         }
     }
 }
