@@ -13,8 +13,8 @@ public class HUD : MonoBehaviour {
 	/// Copies pause and menu state from gamelogicscript every frame, so that script owns the flags
 	/// and changes made there take effect here on the next frame.
 	/// </summary>
-	public virtual new void Update () {
-		var gamelogic = ((gamelogicscript)(gamelogicobject.GetComponent(typeof(gamelogicscript))));
+	public virtual void Update () {
+		var gamelogic = (gamelogicscript)gamelogicobject.GetComponent(typeof(gamelogicscript));
 		ispaused = gamelogic.paused;
 		isinmenu = gamelogic.inmenu;
 		
@@ -27,7 +27,7 @@ public class HUD : MonoBehaviour {
 		if (gamelogic.paused) pausegradient.pixelInset = new Rect(0, -Screen.height, Screen.width, Screen.height); else pausegradient.pixelInset = new Rect(-Screen.width, -Screen.height, Screen.width, Screen.height);
 	}
 
-	public virtual new void OnGUI () {
+	public virtual void OnGUI () {
 		var gamelogic = (gamelogicscript)gamelogicobject.GetComponent(typeof(gamelogicscript));
 
 		// ispaused was copied in Update, so the buttons show from the frame after a pause.
