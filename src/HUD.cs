@@ -30,7 +30,7 @@ public class HUD : MonoBehaviour {
 	public virtual void OnGUI () {
 		var gamelogic = (gamelogicscript)gamelogicobject.GetComponent(typeof(gamelogicscript));
 
-		// ispaused was copied in Update, so the buttons show from the frame after a pause.
+		// Update sets ispaused before OnGUI runs, so the buttons show in the frame of the pause.
 		if (ispaused) {
 			if (GUI.Button(new Rect(Screen.width/2-75, Screen.height * 3 / 8 - 75, 150, 100), "Return to game")) {
 				switchpause();
