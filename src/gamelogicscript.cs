@@ -72,7 +72,6 @@ public class gamelogicscript : MonoBehaviour
         blockspawntimer = 0;
         movedownpeicetimer = 0;
         placetimer = 0;
-        Transform previewtransform;
         cameraobject.position = new Vector3(-14.9424F, 14.69186F, 3.324522F);
         cameraobject.eulerAngles = new Vector3(17.98663F, 85.40958F, 0);
         camerarotation = 1;
@@ -81,7 +80,7 @@ public class gamelogicscript : MonoBehaviour
         nextblock = Random.Range(0, 7);
         cameratransform = (Transform) cameraobject.GetComponent(typeof(Transform));
         nextblockpreviewobject = (GameObject) Instantiate(blockpieces[nextblock], new Vector3(0, 0, 0), currentcontrollingblocktransform.rotation);
-        previewtransform = (Transform) nextblockpreviewobject.GetComponent(typeof(Transform));
+        Transform previewtransform = (Transform) nextblockpreviewobject.GetComponent(typeof(Transform));
         previewtransform.parent = cameratransform;
         previewtransform.position = cameratransform.position;
         // The preview is placed in the camera's own space, 9.5 units to the right, 4 up and 18
@@ -574,14 +573,12 @@ public class gamelogicscript : MonoBehaviour
     /// </summary>
     public virtual void swappiece()
     {
-        int previousnext;
-        Transform previewtransform;
         if (swappedpiece > -1)
         {
             swappingpiece = true;
             // spawnblock always reads nextblock, so the held shape is placed there for the spawn
             // and the real next shape is restored afterwards.
-            previousnext = nextblock;
+            int previousnext = nextblock;
             Destroy(currentcontrollingblock);
             nextblock = swappedpiece;
             swappedpiece = currentcontrolblockID;
@@ -598,7 +595,7 @@ public class gamelogicscript : MonoBehaviour
             nextblock = Random.Range(0, 7);
             cameratransform = (Transform) cameraobject.GetComponent(typeof(Transform));
             nextblockpreviewobject = (GameObject) Instantiate(blockpieces[nextblock], new Vector3(0, 0, 0), currentcontrollingblocktransform.rotation);
-            previewtransform = (Transform) nextblockpreviewobject.GetComponent(typeof(Transform));
+            Transform previewtransform = (Transform) nextblockpreviewobject.GetComponent(typeof(Transform));
             previewtransform.parent = cameratransform;
             previewtransform.position = cameratransform.position;
             previewtransform.Translate(9.5F, 4, 18, cameratransform);
@@ -664,7 +661,7 @@ public class gamelogicscript : MonoBehaviour
     {
         foreach (Transform child in currentblockschildren)
         {
-            GameObject placedpiece = (GameObject) Instantiate(smallpieces[currentcontrolblockID], new Vector3(child.position.x, child.position.y, child.position.z), child.rotation);
+            GameObject placedpiece = (GameObject) Instantiate(smallpieces[currentcontrolblockID], child.position, child.rotation);
             float x = child.position.x;
             float row = 20 - child.position.y - 1;
             float z = child.position.z;
